@@ -1,0 +1,75 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
+
+public class SupervisorEveningDay1Load : OnSceneLoadInteraction {
+
+	public Conversation conv;
+	public Conversation hasDirt;
+	public Conversation noDirt;
+	public string nextScene;
+	public Animator anim;
+
+	// Use this for initialization
+	void Start () {
+		anim.SetBool ("StartSitting", true);
+	}
+
+	public override void SceneLoaded() {
+		InteractionManager.AddInteraction(()=> {
+			GlobalState.isInAction = true;
+			MessageFunctions.textBox.DisplayConversation(conv);
+		});
+		InteractionManager.AddCheck (() => {
+			if(!GlobalState.isInConversation) {
+				InteractionManager.actionComplete = true;
+				GlobalState.isInAction = false;
+			}
+		});
+		InteractionManager.AddAbort (() => {
+			Debug.LogError("Abort called on blocking sequence.");
+		});
+		InteractionManager.AddInteraction(()=> {
+			GlobalState.isInAction = true;
+			if(GlobalState.foundDirt) {
+				MessageFunctions.textBox.DisplayConversation(hasDirt);
+			}
+			else {
+				MessageFunctions.textBox.DisplayConversation(noDirt);
+			}
+		});
+		InteractionManager.AddCheck (() => {
+			if(!GlobalState.isInConversation) {
+				InteractionManager.actionComplete = true;
+				GlobalState.isInAction = false;
+			}
+		});
+		InteractionManager.AddAbort (() => {
+			Debug.LogError("Abort called on blocking sequence.");
+		});
+
+		// Pause and switch scenes
+		InteractionManager.AddInteraction(()=> {
+			FadeInOut.FadeOut(false);
+		});
+		InteractionManager.AddCheck (() => {
+			if(FadeInOut.fadeComplete) {
+				InteractionManager.actionComplete = true;
+			}
+		});
+		InteractionManager.AddAbort (() => {
+			Debug.LogError("Abort called on blocking sequence.");
+		});
+		InteractionManager.AddInteraction(()=> {
+			GlobalState.isInAction = false;
+			GlobalState.isPaused = true;
+			InteractionManager.actionComplete = true;
+			SceneManager.LoadScene(nextScene);
+		});
+		InteractionManager.AddCheck (() => {
+		});
+		InteractionManager.AddAbort (() => {
+			Debug.LogError("Abort called on blocking sequence.");
+		});
+	}
+}
