@@ -21,13 +21,15 @@ public class InteractIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 			return attachedTo;
 		}
 		set {
+			attachedTo = value;
 			if (value == null) {
 				if (gameObject.activeSelf) {
 					gameObject.SetActive (false);
 				}
 				actionTextLabel.gameObject.SetActive (false);
 			} else {
-				attachedTo = value;
+				gameObject.SetActive (true);
+				center = value.transform.position;
 				actionTextLabel.gameObject.SetActive (true);
 			}
 		}

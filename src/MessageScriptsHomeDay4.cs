@@ -154,9 +154,8 @@ public class MessageScriptsHomeDay4 : MonoBehaviour {
 	}
 	public void Bill_Mortgage_1_Pay_001a()
 	{
-		// This uses bills[5], not the bills[1] entry that the day-one mortgage method pays.
-		GlobalState.bills[5].paid = true;
-		GlobalState.currentFunds -= GlobalState.bills[5].amount;
+		GlobalState.bills[1].paid = true;
+		GlobalState.currentFunds -= GlobalState.bills[1].amount;
 	}
 
 	public void Home_Guest_DarkSpot_002a2 (){
