@@ -3,6 +3,7 @@
  * Rect, Bounds).
  */
 using System;
+using System.Globalization;
 
 namespace UnityEngine {
 
@@ -54,6 +55,10 @@ namespace UnityEngine {
 
 		public static float Dot (Vector3 a, Vector3 b) {
 			return a.x * b.x + a.y * b.y + a.z * b.z;
+		}
+
+		public override string ToString () {
+			return string.Format (CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 		}
 	}
 
