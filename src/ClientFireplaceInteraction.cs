@@ -98,7 +98,7 @@ public class ClientFireplaceInteraction : MonoBehaviour, IPointerEnterHandler, I
 		if (GlobalState.reverseMouse) {
 			
 			//Reverse Left/Right Click. Left Click Gives Us Cursor. Right Click Use.
-			if (ev.button == PointerEventData.InputButton.Left) {
+			if (ev.button == PointerEventData.InputButton.Left && interactions.Length > 0) {
 				currentInteraction++;
 				if (currentInteraction >= interactions.Length) {
 					currentInteraction = 0;
@@ -113,7 +113,7 @@ public class ClientFireplaceInteraction : MonoBehaviour, IPointerEnterHandler, I
 		} else {
 		
 			//Left Click Use. Right Click Cursor.
-			if (ev.button == PointerEventData.InputButton.Right) {
+			if (ev.button == PointerEventData.InputButton.Right && interactions.Length > 0) {
 				currentInteraction++;
 				if (currentInteraction >= interactions.Length) {
 					currentInteraction = 0;
@@ -149,6 +149,7 @@ public class ClientFireplaceInteraction : MonoBehaviour, IPointerEnterHandler, I
 		if (!value) {
 			return; //Exit out.
 		}
+		int chosen = currentInteraction;
 
 		//Determine which is the closest. 
 		Vector3 target = walkTo[0];
@@ -209,7 +210,7 @@ public class ClientFireplaceInteraction : MonoBehaviour, IPointerEnterHandler, I
 				}
 
 				anim.SetBool ("isWalking", false);
-				MessageFunctions.textBox.DisplayConversation (interactions [currentInteraction].conv);
+				MessageFunctions.textBox.DisplayConversation (interactions [chosen].conv);
 			});
 
 			InteractionManager.AddCheck (() => {

@@ -49,7 +49,7 @@ public class ClientFrontDoorInteraction : MonoBehaviour, IPointerEnterHandler, I
 
 	public void OnPointerUp(PointerEventData ev) {
 
-		if (!GlobalState.canAct) {
+		if (!GlobalState.canAct || interactions.Length == 0) {
 			return; //Exit out.
 		}
 
@@ -115,6 +115,7 @@ public class ClientFrontDoorInteraction : MonoBehaviour, IPointerEnterHandler, I
 		if (!value) {
 			return; //Exit out.
 		}
+		int chosen = currentInteraction;
 
 		InteractionManager.AddInteraction (() => {
 			agent.gameObject.GetComponent<Animator> ().SetBool ("isWalking", true);
@@ -149,7 +150,7 @@ public class ClientFrontDoorInteraction : MonoBehaviour, IPointerEnterHandler, I
 
 			agent.gameObject.GetComponent<Animator> ().SetBool ("isWalking", false);
 			if (GlobalState.cleanedFurniture >= GlobalState.minimumFurniture) {
-				MessageFunctions.textBox.DisplayConversation (interactions [currentInteraction].conv);
+				MessageFunctions.textBox.DisplayConversation (interactions [chosen].conv);
 			} else {
 				MessageFunctions.textBox.DisplayConversation (notEnoughFurniture);
 			}

@@ -44,7 +44,7 @@ public class DemoDoorInteraction : MonoBehaviour, IPointerEnterHandler, IEventSy
 	
 	public void OnPointerUp(PointerEventData ev)
 	{
-	    if(!GlobalState.canAct) {
+	    if(!GlobalState.canAct || interactions.Length == 0) {
 	    	return;
 	    }
 
@@ -113,6 +113,7 @@ public class DemoDoorInteraction : MonoBehaviour, IPointerEnterHandler, IEventSy
 		if (!stack) {
 			return;
 		}
+		int chosen = currentInteraction;
 		InteractionManager.AddInteraction(() => {
 			//Walk up to the interaction point
 			agent.gameObject.GetComponent<Animator>().SetBool("isWalking", true);
@@ -147,7 +148,7 @@ public class DemoDoorInteraction : MonoBehaviour, IPointerEnterHandler, IEventSy
 
 			agent.gameObject.GetComponent<Animator>().SetBool("isWalking", false);
 
-			MessageFunctions.textBox.DisplayConversation(interactions[currentInteraction].conv);
+			MessageFunctions.textBox.DisplayConversation(interactions[chosen].conv);
 		});
 
 		InteractionManager.AddCheck(() => {

@@ -51,7 +51,7 @@ public class DemoHomeBedroomDoorInteraction : MonoBehaviour, IPointerEnterHandle
 	    }
 
 	    if(GlobalState.reverseMouse) {
-	    	if(ev.button == PointerEventData.InputButton.Left) {
+	    	if(ev.button == PointerEventData.InputButton.Left && interactions.Length > 0) {
 				currentInteraction++;
 				if(currentInteraction >= interactions.Length) {
 					currentInteraction = 0;
@@ -67,7 +67,7 @@ public class DemoHomeBedroomDoorInteraction : MonoBehaviour, IPointerEnterHandle
 			}
 		}
 		else {
-	    	if(ev.button == PointerEventData.InputButton.Right) {
+	    	if(ev.button == PointerEventData.InputButton.Right && interactions.Length > 0) {
 				currentInteraction++;
 				if(currentInteraction >= interactions.Length) {
 					currentInteraction = 0;
@@ -108,6 +108,7 @@ public class DemoHomeBedroomDoorInteraction : MonoBehaviour, IPointerEnterHandle
 		if (!stack) {
 			return;
 		}
+		int chosen = currentInteraction;
 		InteractionManager.AddInteraction(() => {
 			//Walk up to the interaction point
 			agent.gameObject.GetComponent<Animator>().SetBool("isWalking", true);
@@ -170,7 +171,7 @@ public class DemoHomeBedroomDoorInteraction : MonoBehaviour, IPointerEnterHandle
 
 				agent.gameObject.GetComponent<Animator>().SetBool("isWalking", false);
 
-				MessageFunctions.textBox.DisplayConversation(interactions[currentInteraction].conv);
+				MessageFunctions.textBox.DisplayConversation(interactions[chosen].conv);
 			});
 
 			InteractionManager.AddCheck(() => {

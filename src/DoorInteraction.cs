@@ -47,7 +47,7 @@ public class DoorInteraction : MonoBehaviour, IPointerEnterHandler, IEventSystem
 	
 	public void OnPointerUp(PointerEventData ev)
 	{
-	    if(!GlobalState.canAct) {
+	    if(!GlobalState.canAct || interactions.Length == 0) {
 	    	return;
 	    }
 

@@ -94,7 +94,7 @@ public class FurnitureInteraction : MonoBehaviour, IPointerEnterHandler, IEventS
 
 	public void OnPointerUp(PointerEventData ev)
 	{
-	    if(!GlobalState.canAct) {
+	    if(!GlobalState.canAct || interactions.Length == 0) {
 	    	return;
 	    }
 
@@ -156,6 +156,7 @@ public class FurnitureInteraction : MonoBehaviour, IPointerEnterHandler, IEventS
 		if (!stack) {
 			return;
 		}
+		int chosen = currentInteraction;
 
 		Vector3 target = walkTo[0];
 		if(walkCenter) {
@@ -217,7 +218,7 @@ public class FurnitureInteraction : MonoBehaviour, IPointerEnterHandler, IEventS
 			}
 
 			anim.SetBool("isWalking", false);
-			MessageFunctions.textBox.DisplayConversation(interactions[currentInteraction].conv);
+			MessageFunctions.textBox.DisplayConversation(interactions[chosen].conv);
 		});
 		
 		InteractionManager.AddCheck(() => {

@@ -41,7 +41,7 @@ public class MailInteraction : MonoBehaviour, IPointerEnterHandler, IPointerExit
 	public void OnPointerDown(PointerEventData ev){ }
 
 	public void OnPointerUp(PointerEventData ev){
-		if(!GlobalState.canAct) return;
+		if(!GlobalState.canAct || interactions.Length == 0) return;
 
 		if(GlobalState.reverseMouse){
 			if(ev.button == PointerEventData.InputButton.Left){
@@ -83,6 +83,7 @@ public class MailInteraction : MonoBehaviour, IPointerEnterHandler, IPointerExit
 	private void interactWalk(){
 		bool dataGood = InteractionManager.Stop();
 		if(!dataGood) return;
+		int chosen = currentInteraction;
 
 		InteractionManager.AddInteraction(delegate{
 			agent.gameObject.GetComponent<Animator>().SetBool("isWalking", true);
@@ -108,7 +109,7 @@ public class MailInteraction : MonoBehaviour, IPointerEnterHandler, IPointerExit
 				icon.AttachedTo = null;
 			}
 			agent.gameObject.GetComponent<Animator>().SetBool("isWalking", false);
-			MessageFunctions.textBox.DisplayConversation(interactions[currentInteraction].conv);
+			MessageFunctions.textBox.DisplayConversation(interactions[chosen].conv);
 		});
 		InteractionManager.AddCheck(delegate{
 			if(!GlobalState.isInConversation){

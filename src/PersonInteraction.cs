@@ -62,7 +62,7 @@ public class PersonInteraction : MonoBehaviour, IPointerEnterHandler, IPointerEx
 	public void OnPointerDown(PointerEventData ev){ }
 
 	public void OnPointerUp(PointerEventData ev){
-		if(!GlobalState.canAct) return;
+		if(!GlobalState.canAct || interactions.Length == 0) return;
 
 		if(GlobalState.reverseMouse){
 			if(ev.button == PointerEventData.InputButton.Left){
@@ -104,6 +104,7 @@ public class PersonInteraction : MonoBehaviour, IPointerEnterHandler, IPointerEx
 	private void interactWalk(){
 		bool dataGood = InteractionManager.Stop();
 		if(!dataGood) return;
+		int chosen = currentInteraction;
 
 		Vector3 target = walkTo[0];
 		float min = Vector3.Distance(agent.transform.position, walkTo[0]);
@@ -154,10 +155,10 @@ public class PersonInteraction : MonoBehaviour, IPointerEnterHandler, IPointerEx
 				icon.AttachedTo = null;
 			}
 			anim.SetBool("isWalking", false);
-			if(interactions[currentInteraction].conv.hasRead){
+			if(interactions[chosen].conv.hasRead){
 				MessageFunctions.textBox.DisplayConversation(alreadyTalked);
 			} else {
-				MessageFunctions.textBox.DisplayConversation(interactions[currentInteraction].conv);
+				MessageFunctions.textBox.DisplayConversation(interactions[chosen].conv);
 			}
 		});
 

@@ -60,7 +60,7 @@ public class SupervisorChairInteraction : MonoBehaviour, IPointerEnterHandler, I
 	public void OnPointerDown(PointerEventData ev){ }
 
 	public void OnPointerUp(PointerEventData ev){
-		if(!GlobalState.canAct) return;
+		if(!GlobalState.canAct || interactions.Length == 0) return;
 
 		if(GlobalState.reverseMouse){
 			if(ev.button == PointerEventData.InputButton.Left){
@@ -107,6 +107,7 @@ public class SupervisorChairInteraction : MonoBehaviour, IPointerEnterHandler, I
 	private void interactInspect(){
 		bool dataGood = InteractionManager.Stop();
 		if(!dataGood) return;
+		int chosen = currentInteraction;
 
 		interactWalk();
 
@@ -116,7 +117,7 @@ public class SupervisorChairInteraction : MonoBehaviour, IPointerEnterHandler, I
 				icon.AttachedTo = null;
 			}
 			agent.gameObject.GetComponent<Animator>().SetBool("isWalking", false);
-			MessageFunctions.textBox.DisplayConversation(interactions[currentInteraction].conv);
+			MessageFunctions.textBox.DisplayConversation(interactions[chosen].conv);
 		});
 	
 		InteractionManager.AddCheck(delegate{
@@ -133,6 +134,7 @@ public class SupervisorChairInteraction : MonoBehaviour, IPointerEnterHandler, I
 
 	private void interactSearch(){
 		
+		int chosen = currentInteraction;
 		interactWalk();
 		
 		InteractionManager.AddInteraction(delegate{
@@ -179,7 +181,7 @@ public class SupervisorChairInteraction : MonoBehaviour, IPointerEnterHandler, I
 
 			trigger.SendMessage("ManualSwitch", 1);
 
-			MessageFunctions.textBox.DisplayConversation(interactions[currentInteraction].conv);
+			MessageFunctions.textBox.DisplayConversation(interactions[chosen].conv);
 		});
 
 		InteractionManager.AddCheck(delegate{

@@ -44,7 +44,7 @@ public class SupervisorDoorInteraction : MonoBehaviour, IPointerEnterHandler, IP
 	}
 
 	public void OnPointerUp(PointerEventData ev) {
-		if (!GlobalState.canAct) {
+		if (!GlobalState.canAct || interactions.Length == 0) {
 			return;
 		}
 
@@ -103,6 +103,7 @@ public class SupervisorDoorInteraction : MonoBehaviour, IPointerEnterHandler, IP
 		if (!lastCheck) {
 			return;
 		}
+		int chosen = currentInteraction;
 
 		InteractionManager.AddInteraction (() => {
 			agent.gameObject.GetComponent<Animator> ().SetBool ("isWalking", true);
@@ -128,7 +129,7 @@ public class SupervisorDoorInteraction : MonoBehaviour, IPointerEnterHandler, IP
 				icon.AttachedTo = null;
 			}
 			agent.gameObject.GetComponent<Animator> ().SetBool ("isWalking", false);
-			MessageFunctions.textBox.DisplayConversation (interactions [currentInteraction].conv);
+			MessageFunctions.textBox.DisplayConversation (interactions [chosen].conv);
 		});
 		InteractionManager.AddCheck (() => {
 			if (!GlobalState.isInConversation) {

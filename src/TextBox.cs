@@ -88,8 +88,10 @@ public class TextBox : MonoBehaviour {
 		
 		if(remainingText.Count == 0)
 		{
-			// This returns without running the message script or resetting the option state.
+			// This returns without running the message script.
 			messageFinished = true;
+			waitingForOption = false;
+			optionSelect = -1;
 
 			return;
 		}
@@ -291,7 +293,10 @@ public class TextBox : MonoBehaviour {
 			if(messageText.preferredWidth > messageText.GetComponent<RectTransform>().rect.width)
 			{
 				// Skip this one!  Word is too big
+				messageText.text = preString;
+				currentWord = string.Empty;
 				remainingText.RemoveAt(0);
+				GenerateNextWord();
 			}else{
 
 				if(preString == string.Empty)
