@@ -1,5 +1,5 @@
 /*
- * J10 to J13: the home evenings, with the mailbox, the calendar and its bills, the bedroom door
+ * The home evenings, with the mailbox, the calendar and its bills, the bedroom door
  * and the date and money displays.
  */
 using System.IO;

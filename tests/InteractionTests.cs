@@ -1,5 +1,5 @@
 /*
- * J5 to J9, J14 and J15: the things in a room that the player walks to and uses.
+ * The things in a room that the player walks to and uses.
  */
 using System.IO;
 using UnityEngine;

@@ -1,5 +1,5 @@
 /*
- * J3 point and choose, through the icon and every interaction's pointer handlers.
+ * Pointing and choosing, through the icon and every interaction's pointer handlers.
  */
 using System;
 using UnityEngine;

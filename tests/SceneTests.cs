@@ -1,5 +1,5 @@
 /*
- * J16 and J17: the talks that start a scene, the scripts that end one, and the rule of who may
+ * The talks that start a scene, the scripts that end one, and the rule of who may
  * act that every sequence rests on.
  */
 using System.IO;

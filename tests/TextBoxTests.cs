@@ -1,5 +1,5 @@
 /*
- * J4 dialogue: the text box pages, types, waits, offers options, follows one, runs its script and
+ * Dialogue: the text box pages, types, waits, offers options, follows one, runs its script and
  * closes.
  */
 using UnityEngine;

@@ -1,5 +1,5 @@
 /*
- * J1 walk and J2 menu.
+ * Walking and the menu.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
