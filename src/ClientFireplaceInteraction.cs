@@ -144,9 +144,7 @@ public class ClientFireplaceInteraction : MonoBehaviour, IPointerEnterHandler, I
 
 	//MOVE: Interaction Sequences.
 	private void interactWalk() {
-		bool value = InteractionManager.Stop ();
-
-		if (!value) {
+		if (!InteractionManager.Stop ()) {
 			return; //Exit out.
 		}
 		int chosen = currentInteraction;

@@ -109,8 +109,7 @@ public class DemoDoorInteraction : MonoBehaviour, IPointerEnterHandler, IPointer
 	void interactWalk()
 	{
 		//===Setup interaction stack for later===
-		bool stack = InteractionManager.Stop();
-		if (!stack) {
+		if (!InteractionManager.Stop()) {
 			return;
 		}
 		int chosen = currentInteraction;

@@ -104,8 +104,7 @@ public class DemoHomeBedroomDoorInteraction : MonoBehaviour, IPointerEnterHandle
 	void interactWalk()
 	{
 		//===Setup interaction stack for later===
-		bool stack = InteractionManager.Stop();
-		if (!stack) {
+		if (!InteractionManager.Stop()) {
 			return;
 		}
 		int chosen = currentInteraction;

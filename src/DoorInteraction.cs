@@ -111,8 +111,7 @@ public class DoorInteraction : MonoBehaviour, IPointerEnterHandler, IPointerExit
 	
 	void interactWalk() {
 		//===Setup interaction stack for later===
-		bool stack = InteractionManager.Stop();
-		if (!stack) {
+		if (!InteractionManager.Stop()) {
 			return;
 		}
 		InteractionManager.AddInteraction(() => {

@@ -152,8 +152,7 @@ public class FurnitureInteraction : MonoBehaviour, IPointerEnterHandler, IPointe
 	void interactWalk()
 	{
 		//===Setup interaction stack for later===
-		bool stack = InteractionManager.Stop();
-		if (!stack) {
+		if (!InteractionManager.Stop()) {
 			return;
 		}
 		int chosen = currentInteraction;

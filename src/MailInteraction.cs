@@ -81,8 +81,7 @@ public class MailInteraction : MonoBehaviour, IPointerEnterHandler, IPointerExit
 	}
 
 	private void interactWalk(){
-		bool dataGood = InteractionManager.Stop();
-		if(!dataGood) return;
+		if(!InteractionManager.Stop()) return;
 		int chosen = currentInteraction;
 
 		InteractionManager.AddInteraction(delegate{

@@ -16,8 +16,7 @@ public class MoveAgentToPoint : MonoBehaviour, IPointerClickHandler {
 	}
 
 	public void OnPointerClick(PointerEventData ev) {
-		bool lastCheck = InteractionManager.Stop ();
-		if (!lastCheck) {
+		if (!InteractionManager.Stop ()) {
 			return;
 		}
 		Vector3 point = ev.pointerCurrentRaycast.worldPosition;

@@ -102,8 +102,7 @@ public class PersonInteraction : MonoBehaviour, IPointerEnterHandler, IPointerEx
 	}
 
 	private void interactWalk(){
-		bool dataGood = InteractionManager.Stop();
-		if(!dataGood) return;
+		if(!InteractionManager.Stop()) return;
 		int chosen = currentInteraction;
 
 		Vector3 target = walkTo[0];

@@ -105,8 +105,7 @@ public class SupervisorChairInteraction : MonoBehaviour, IPointerEnterHandler, I
 	}
 
 	private void interactInspect(){
-		bool dataGood = InteractionManager.Stop();
-		if(!dataGood) return;
+		if(!InteractionManager.Stop()) return;
 		int chosen = currentInteraction;
 
 		interactWalk();
@@ -224,8 +223,7 @@ public class SupervisorChairInteraction : MonoBehaviour, IPointerEnterHandler, I
 	}
 
 	private void interactWalk(){
-		bool dataGood = InteractionManager.Stop();
-		if(!dataGood) return;
+		if(!InteractionManager.Stop()) return;
 
 		Vector3 target = walkTo[0];
 		float min = Vector3.Distance(agent.transform.position, walkTo[0]);

@@ -99,8 +99,7 @@ public class SupervisorDoorInteraction : MonoBehaviour, IPointerEnterHandler, IP
 	}
 
 	void interactWalk() {
-		bool lastCheck = InteractionManager.Stop ();
-		if (!lastCheck) {
+		if (!InteractionManager.Stop ()) {
 			return;
 		}
 		int chosen = currentInteraction;
