@@ -79,7 +79,7 @@ public class CalendarDisplay : MonoBehaviour {
 			return;
 		}
 		currentDay = currentDay + 1;
-		float offSet = (float)(currentDay - GlobalState.currentDate.Day);
+		float offSet = currentDay - GlobalState.currentDate.Day;
 		dateText.text = (GlobalState.currentDate.AddDays (offSet)).ToString ("MMMMM dd");
 		dayText.text = GlobalState.currentDate.AddDays (offSet).DayOfWeek.ToString ();
 
@@ -94,7 +94,7 @@ public class CalendarDisplay : MonoBehaviour {
 			return;
 		}
 		currentDay = currentDay - 1;
-		float offSet = (float)(currentDay - GlobalState.currentDate.Day);
+		float offSet = currentDay - GlobalState.currentDate.Day;
 		dateText.text = (GlobalState.currentDate.AddDays (offSet)).ToString ("MMMMM dd");
 		dayText.text = GlobalState.currentDate.AddDays (offSet).DayOfWeek.ToString ();
 		

@@ -24,7 +24,7 @@ public class DateDisplay : MonoBehaviour {
 
 		width = this.GetComponent<RectTransform> ().rect.width / 2;
 		screenWidth = Screen.width;
-		ratio = 5.0f / (float)Screen.width;
+		ratio = 5.0f / Screen.width;
 		displayText.text = GlobalState.currentDate.ToShortTimeString();
 		labelText.text = GlobalState.currentDate.DayOfWeek.ToString() + " " + GlobalState.currentDate.ToString("M");
 		lastTime = GlobalState.timeOfDay;
@@ -34,7 +34,7 @@ public class DateDisplay : MonoBehaviour {
 		if (Screen.width != screenWidth) {
 			width = this.GetComponent<RectTransform> ().rect.width / 2;
 			screenWidth = Screen.width;
-			ratio = 5.0f / (float)Screen.width;
+			ratio = 5.0f / Screen.width;
 		}
 
 		float distance = Vector3.Distance (Input.mousePosition, transform.position);

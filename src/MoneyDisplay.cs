@@ -22,7 +22,7 @@ public class MoneyDisplay : MonoBehaviour {
 
 		width = this.GetComponent<RectTransform> ().rect.width / 2;
 		screenWidth = Screen.width;
-		ratio = 5.0f / (float)Screen.width;
+		ratio = 5.0f / Screen.width;
 		displayText.text = GlobalState.currentFunds.ToString("C");
 		lastFunds = GlobalState.currentFunds;
 	}
@@ -31,7 +31,7 @@ public class MoneyDisplay : MonoBehaviour {
 		if (Screen.width != screenWidth) {
 			width = this.GetComponent<RectTransform> ().rect.width / 2;
 			screenWidth = Screen.width;
-			ratio = 5.0f / (float)Screen.width;
+			ratio = 5.0f / Screen.width;
 		}
 
 		float distance = Vector3.Distance (Input.mousePosition, transform.position);
