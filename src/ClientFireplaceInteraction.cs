@@ -402,25 +402,25 @@ public class ClientFireplaceInteraction : MonoBehaviour, IPointerEnterHandler, I
 	public void setWalkTo() {
 		//Snap the position to the mesh. Move it down if you can't. (Offmesh) 
 		NavMeshHit hit;
-		if (NavMesh.SamplePosition (walkTo [0], out hit, 2, -1)) {
+		if (NavMesh.SamplePosition (walkTo [0], out hit, 2, NavMesh.AllAreas)) {
 			walkTo [0] = hit.position;
 		} else {
 			walkTo [0].y -= 1000f; //Offmesh.
 		}
 
-		if (NavMesh.SamplePosition (walkTo [1], out hit, 2, -1)) {
+		if (NavMesh.SamplePosition (walkTo [1], out hit, 2, NavMesh.AllAreas)) {
 			walkTo [1] = hit.position;
 		} else {
 			walkTo [1].y -= 1000f; //Offmesh.
 		}
 
-		if (NavMesh.SamplePosition (walkTo [2], out hit, 2, -1)) {
+		if (NavMesh.SamplePosition (walkTo [2], out hit, 2, NavMesh.AllAreas)) {
 			walkTo [2] = hit.position;
 		} else {
 			walkTo [2].y -= 1000f; //Offmesh.
 		}
 
-		if (NavMesh.SamplePosition (walkTo [3], out hit, 2, -1)) {
+		if (NavMesh.SamplePosition (walkTo [3], out hit, 2, NavMesh.AllAreas)) {
 			walkTo [3] = hit.position;
 		} else {
 			walkTo [3].y -= 1000f; //Offmesh.
