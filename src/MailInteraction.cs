@@ -126,17 +126,17 @@ public class MailInteraction : MonoBehaviour, IPointerEnterHandler, IPointerExit
 	}
 
 	private void CheckMail(){
-		bool foundAll = false;
+		bool foundMail = false;
 		for(int i = 0; i < GlobalState.bills.Length;++i){
 			if(!GlobalState.bills[i].discovered && GlobalState.bills[i].discDay == GlobalState.currentDate.Day){
 				Debug.Log(i);
-				foundAll = true;
+				foundMail = true;
 				GlobalState.bills[i].discovered = true;
-				Bill billCopy = GlobalState.bills[i];
+				Bill bill = GlobalState.bills[i];
 				InteractionManager.AppendInteraction(delegate{
 					GlobalState.isInAction = true;
 					Debug.Log(i);
-					MessageFunctions.textBox.DisplayConversation(billCopy.discConv);
+					MessageFunctions.textBox.DisplayConversation(bill.discConv);
 				});
 				InteractionManager.AppendCheck(delegate{
 					if(!GlobalState.isInConversation){
@@ -149,7 +149,7 @@ public class MailInteraction : MonoBehaviour, IPointerEnterHandler, IPointerExit
 			}
 		}
 
-		if(foundAll){
+		if(foundMail){
 			InteractionManager.AppendInteraction(delegate{
 				GlobalState.isInAction = true;
 				MessageFunctions.textBox.DisplayConversation(noMoreMail);

@@ -106,20 +106,20 @@ public class PersonInteraction : MonoBehaviour, IPointerEnterHandler, IPointerEx
 		int chosen = currentInteraction;
 
 		Vector3 target = walkTo[0];
-		float min = Vector3.Distance(agent.transform.position, walkTo[0]);
+		float rightDist = Vector3.Distance(agent.transform.position, walkTo[0]);
 
 		float leftDist = Vector3.Distance(agent.transform.position, walkTo[1]);
-		if((leftDist <= min) && (leftDist <= Vector3.Distance(agent.transform.position, walkTo[2])) && (leftDist <= Vector3.Distance(agent.transform.position, walkTo[3]))){
+		if((leftDist <= rightDist) && (leftDist <= Vector3.Distance(agent.transform.position, walkTo[2])) && (leftDist <= Vector3.Distance(agent.transform.position, walkTo[3]))){
 			target = walkTo[1];
 		}
 		
-		float rightDist = Vector3.Distance(agent.transform.position, walkTo[2]);
-		if((rightDist <= min) && (rightDist <= Vector3.Distance(agent.transform.position, walkTo[1])) && (rightDist <= Vector3.Distance(agent.transform.position, walkTo[3]))){
+		float frontDist = Vector3.Distance(agent.transform.position, walkTo[2]);
+		if((frontDist <= rightDist) && (frontDist <= Vector3.Distance(agent.transform.position, walkTo[1])) && (frontDist <= Vector3.Distance(agent.transform.position, walkTo[3]))){
 			target = walkTo[2];
 		}
 
 		float backDist = Vector3.Distance(agent.transform.position, walkTo[3]);
-		if((backDist <= min) && (backDist <= Vector3.Distance(agent.transform.position, walkTo[1])) && (backDist <= Vector3.Distance(agent.transform.position, walkTo[2]))){
+		if((backDist <= rightDist) && (backDist <= Vector3.Distance(agent.transform.position, walkTo[1])) && (backDist <= Vector3.Distance(agent.transform.position, walkTo[2]))){
 			target = walkTo[3];
 		}
 
